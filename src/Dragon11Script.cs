@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// A dragon that picks one of two attacks, each with its own offset from the enemy.
+/// </summary>
+public class Dragon11Script : DragonScript {
+
+    private static int POSITION_CORRECTION1_X = 200;
+    private static int POSITION_CORRECTION1_Y = 30;
+    private static int POSITION_CORRECTION2_X = 250;
+    private static int POSITION_CORRECTION2_Y = 120;
+    private static int ATTACK_PATARN = 2;
+
+    // Use this for initialization
+    void Start () {	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+    public override void move(float x, float y, bool reversalFlag) {
+
+        mMovePosX = x;
+        mMovePosY = y;
+        // The integer Range excludes its max, so the +1 gives a result of 1 or 2.
+        mAttackPatarn = Random.Range(1, ATTACK_PATARN + 1);
+        int moveX = 0;
+        int moveY = 0;
+        if (mAttackPatarn == 1) {
+            moveX = POSITION_CORRECTION1_X;
+            moveY = POSITION_CORRECTION1_Y;
+        } else if (mAttackPatarn == 2) {
+            moveX = POSITION_CORRECTION2_X;
+            moveY = POSITION_CORRECTION2_Y;
+        }
+        // For example, pattern 2 with reverse set moves from (x, y) to (x+250, y+120).
+        movePosDecide(moveX, moveY, reversalFlag);
+
+        base.move(mMovePosX, mMovePosY, reversalFlag);
+    }
+
+    protected override void AnimationEnd() {
+        base.AnimationEnd();
+        changeAnim(mAttackPatarn);
+    }
+}
