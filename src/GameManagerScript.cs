@@ -442,6 +442,7 @@ public class GameManagerScript : MonoBehaviour
 	///ステージを失敗にしてゲームリスタートへ
 	/// </summary>
 	public void failedStage(){
+		timeLimitBar.GetComponent<GameLimitBarScript>().stopTimeCount();
 		enableFailedDialog();
 	}
 
