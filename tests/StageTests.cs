@@ -281,7 +281,7 @@ public class StageTests
         var game = new Session(level: 3);
         game.Run("tap StartButton");
         var dragon = Chara("Dragon3").GetComponent<DragonScript>();
-        foreach (bool reversed in new[] { true, false })
+        foreach (bool reversed in new[] { true, false, true, false, true, false })
         {
             dragon.move(100, 50, reversed);
             game.Run("wait 1.05");
