@@ -30,8 +30,8 @@ public static class Host
     public static void Run(string line)
     {
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        string arg = words.Length > 1 ? words[1].Trim() : "";
         if (words.Length == 0) return;
+        string arg = words.Length > 1 ? words[1].Trim() : "";
         if (words[0] == "tap") Tap(arg);
         else if (words[0] == "wait" && double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
             for (long frame = (long)Math.Round(seconds * 60); frame > 0; frame--) Engine.Frame();

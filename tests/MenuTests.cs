@@ -41,7 +41,7 @@ public class MenuTests
         game.Run("tap BookBtn");
         Assert.Equal(new[] { "Dragon0(Clone)", "Title", "Commentary", "NextButton", "CloseButton" }, Session.Names("DragonDictionary"));
         Assert.EndsWith("text \"エッグドラゴン\"", game.Line("Title"));
-        Assert.StartsWith("text \"卵から", game.Line("Commentary").Split(" scale (1, 1, 1) ")[1]);
+        Assert.Contains("text \"卵から出てきたばかりのドラゴン。", game.Line("Commentary"));
         game.Run("tap NextButton", "tap NextButton");
         Assert.EndsWith("text \"ベビードラゴン\"", game.Line("Title"));
         game.Run("tap NextButton");
