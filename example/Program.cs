@@ -1,6 +1,6 @@
 // The host's part, in place of Unity's player: registers the scenes and assets (Scenes.cs), loads
 // Title or the scene named as the argument, and reads typed commands from standard input:
-// tap NAME | tap PARENT/CHILD/..., wait SECONDS, show. See shared/HOST.md.
+// tap NAME | tap PARENT/CHILD/..., wait SECONDS, show (see the README).
 using System;
 using System.Globalization;
 using System.Linq;

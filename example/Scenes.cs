@@ -1,5 +1,5 @@
 // The host's scenes and assets, made in code from blank placeholders: only the objects, components
-// and field links that the scripts look up or bind, named as they find them (shared/HOST.md).
+// and field links that the scripts look up or bind, named as they find them.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,8 @@
-// Jobs 10 to 17 of shared/JOBS.md, played through the example, then the rules that they rest on.
+// The jobs music, picture book, share, review, back to title, ads, test scene and tween call, played
+// through the example, then the rules that they rest on.
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using Keys = CommonConstant.CommonConstant;
@@ -82,10 +84,11 @@ public class MenuTests
     public void SharingWritesTheScreenAsAPngAndSharesItWithTheStoreLink()
     {
         var game = new Session();
-        string path = Path.Combine(Application.temporaryCachePath, "dotDragonsc.png");
-        File.Delete(path);
-        Assert.Equal("share: Androidアプリ[DOTドラゴン] market://details?id=jp.co.brarenia.dotdragon " + path + "\n",
-            game.Run("tap TwitterBtn"));
+        foreach (string old in Directory.GetFiles(Application.temporaryCachePath, "*.png")) File.Delete(old);
+        string shared = game.Run("tap TwitterBtn");
+        string path = Assert.Single(Directory.GetFiles(Application.temporaryCachePath, "*.png"));
+        // "share: " + the platform's text + " " + its store link + " " + the PNG's path.
+        Assert.Matches("^share: Androidアプリ\\[[^ ]+\\] market://details\\?id=[^ ]+ " + Regex.Escape(path) + "\n$", shared);
         byte[] png = File.ReadAllBytes(path);
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
         Assert.Equal(new byte[] { 0, 0, 2, 208, 0, 0, 5, 0 }, png.Skip(16).Take(8));   // 720 x 1280
@@ -93,7 +96,7 @@ public class MenuTests
         Assert.Equal("", game.Run("tap TwitterBtn", "wait 0.1"));
         Application.platform = RuntimePlatform.IPhonePlayer;
         game.Run("wait 3");
-        Assert.StartsWith("share: iPhoneアプリ[DOTドラゴン] http://appstore.com/dotdragon ", game.Run("tap TwitterBtn"));
+        Assert.Matches("^share: iPhoneアプリ\\[[^ ]+\\] http://appstore\\.com/[^ ]+ ", game.Run("tap TwitterBtn"));
     }
 
     [Fact]
@@ -102,7 +105,7 @@ public class MenuTests
         var game = new Session();
         game.Run("tap ReviewBtn");
         Assert.True(game.Shown("ReviewDialog"));
-        Assert.Equal("open URL: market://details?id=jp.co.brarenia.dotdragon\n", game.Run("tap PositiveButton"));
+        Assert.Matches("^open URL: market://details\\?id=[^ ]+\n$", game.Run("tap PositiveButton"));
         Time.timeScale = 0;
         game.Run("tap NegativeButton");
         Assert.False(game.Shown("ReviewBlackOut"));

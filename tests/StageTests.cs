@@ -1,4 +1,5 @@
-// Jobs 1 to 9 of shared/JOBS.md, played through the example, then the rules that they rest on.
+// The jobs start, start dialog, countdown and deal, hit, miss, time out and retry, next stage and
+// evolution, game clear and resume, played through the example, then the rules that they rest on.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

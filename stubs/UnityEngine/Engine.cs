@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, Time, SceneManager, Resources and PlayerPrefs. Engine is the
 // part that the host drives: it registers scenes and assets and advances simulated frames of 1/60 s.
-// Not Unity; see shared/HOST.md.
+// Not Unity.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's object model (Object, GameObject, Component, Behaviour, MonoBehaviour,
 // Transform): a plain C# hierarchy whose lifecycle messages, coroutines and SendMessage are called
-// by reflection in Unity's order. Not Unity; see shared/HOST.md.
+// by reflection in Unity's order. Not Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // Stand-in for the rest of the UnityEngine subset that the scripts use: value types, Random,
 // Screen, Application, Debug, yield instructions, RequireComponent, AudioSource and CanvasRenderer.
-// Not Unity; see shared/HOST.md.
+// Not Unity.
 using System;
 using System.IO;
 
