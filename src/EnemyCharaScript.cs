@@ -73,7 +73,7 @@ public class EnemyCharaScript : EnemyParentScript {
             scaleX *= -1;
         }
 
-        gameObject.transform.localScale = new Vector3(scaleX, scaleY, 0);
+        gameObject.transform.localScale = new Vector3(scaleX, scaleY, 1);
 
         //元の座標に戻す処理
         iTween.MoveTo(gameObject, iTween.Hash("x", posX, "y", posY, "time", 0.5f,
@@ -91,7 +91,7 @@ public class EnemyCharaScript : EnemyParentScript {
         }
 
         //最後にアニメーションを終了させる処理
-        gameObject.transform.localScale = new Vector3(scaleX, scaleY, 0);
+        gameObject.transform.localScale = new Vector3(scaleX, scaleY, 1);
         // Clears the shared flag, so the next tap is accepted.
         EnemyParentScript.isAnimation = false;
     }

@@ -57,6 +57,7 @@ public class MenuButtonScript : MonoBehaviour
         }
 
         byte[] pngData = texture2D.EncodeToPNG();
+        Destroy(texture2D);
 
         File.WriteAllBytes( path, pngData );
 

@@ -32,8 +32,8 @@ public class SuccessDialogScript : MonoBehaviour {
     public void stopTimer() {
         float time = Time.realtimeSinceStartup - startTime;
         Debug.Log("time=" + time);
-        // The decimal point becomes an apostrophe, so 12.345 is shown as 12'34.
-        string strTime = time.ToString().Replace(".", "'");
+        // The decimal point becomes an apostrophe, so 2.345 is shown as 02'34.
+        string strTime = time.ToString("0.000").Replace(".", "'");
         strTime = strTime.Substring(0, 4);
 
         //クリアタイムを表示

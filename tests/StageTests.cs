@@ -120,6 +120,8 @@ public class StageTests
         game.Run("wait 0.2");
         Assert.True(dragon.enabled);
         AssertOwnSlotsMirroredBySide();
+        // A flat (zero depth) scale would leave a character that no longer takes taps.
+        Assert.All(Session.Children("CharacterField"), c => Assert.Equal(1, c.transform.localScale.z));
         Assert.NotEqual(before, Session.Children("CharacterField").Select(c => c.transform.localPosition.x).ToList());
         Assert.False(game.Shown("FailedDialog"));
     }
