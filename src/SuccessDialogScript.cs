@@ -17,7 +17,6 @@ public class SuccessDialogScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        startTime += Time.deltaTime;
     }
 
     //タイムを初期化するメソッド
