@@ -31,12 +31,12 @@ public class SuccessDialogScript : MonoBehaviour {
     public void stopTimer() {
         float time = Time.realtimeSinceStartup - startTime;
         Debug.Log("time=" + time);
-        // The decimal point becomes an apostrophe, so 2.345 is shown as 02'34.
-        string strTime = time.ToString("0.000").Replace(".", "'");
-        strTime = strTime.Substring(0, 4);
+        // The decimal point becomes an apostrophe, so 2.345 is shown as 02'34 and 12.345 as 12'34.
+        string strTime = time.ToString("00.000").Replace(".", "'");
+        strTime = strTime.Substring(0, strTime.Length - 1);
 
         //クリアタイムを表示
-        clearTimeText.GetComponent<Text>().text = "0" + strTime;
+        clearTimeText.GetComponent<Text>().text = strTime;
     }
 
     //ステージを設定するメソッド

@@ -74,10 +74,13 @@ public class MenuTests
         game.Run("wait 3.1", "tap BookBtn");
         Assert.True(game.Shown("DragonDictionary"));
         float bar = Session.BarScale;
-        game.Run("wait 1");
+        game.Run("wait 10");
         Assert.Equal(bar, Session.BarScale);
         game.Run("tap CloseButton", "wait 1");
         Assert.True(Session.BarScale < bar);
+        // The clear time counts the time in the book too, and 11 seconds keep both their digits.
+        game.Run("tap CharacterField/slime0(Clone)", "wait 3.5");
+        Assert.Matches("text \"11'[0-9]{2}\"$", game.Line("ClearTimeText"));
     }
 
     [Fact]
