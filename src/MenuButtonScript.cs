@@ -124,7 +124,7 @@ public class MenuButtonScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true when there is no Enemy(Clone) or its animation flag is false. In Title it
+    /// Returns true when there is no enemy or its animation flag is false. In Title it
     /// always returns false.
     /// </summary>
     private bool getAnimFlag()
@@ -135,7 +135,7 @@ public class MenuButtonScript : MonoBehaviour
             return false;
         }
 
-        if (GameObject.Find( "Enemy(Clone)" ) == null || GameObject.Find( "Enemy(Clone)" ).GetComponent<EnemyCharaScript>().getAnimationFlag() == false)
+        if (FindObjectOfType<EnemyCharaScript>() == null || FindObjectOfType<EnemyCharaScript>().getAnimationFlag() == false)
         {
             return true;
         }

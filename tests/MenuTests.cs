@@ -79,7 +79,9 @@ public class MenuTests
         game.Run("tap CloseButton", "wait 1");
         Assert.True(Session.BarScale < bar);
         // The clear time counts the time in the book too, and 11 seconds keep both their digits.
-        game.Run("tap CharacterField/slime0(Clone)", "wait 3.5");
+        // While the dragon attacks, the book stays shut, so no closing restarts the bar after the hit.
+        game.Run("tap CharacterField/slime0(Clone)", "tap BookBtn", "tap CloseButton", "wait 6");
+        Assert.True(game.Shown("SuccessDialog"));
         Assert.Matches("text \"11'[0-9]{2}\"$", game.Line("ClearTimeText"));
     }
 

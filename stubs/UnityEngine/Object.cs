@@ -51,6 +51,10 @@ namespace UnityEngine
             }
         }
 
+        // The first component of that type on an active object, in hierarchy order, else null.
+        public static T FindObjectOfType<T>() where T : Object =>
+            Engine.Objects().Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? ((Component)target).gameObject;
