@@ -66,8 +66,9 @@ public class DialogButtonScript : MonoBehaviour
 	public void libarryClose(){
 		//図鑑画面を閉じる
 		GameObject.Find("ReviewBlackOut").GetComponent<ReviewBlackOutScript>().invisibleDialog();
-		//タイトル以外でゲームオーバーじゃないならばタイマー動かし始める
-		if(SceneManager.GetActiveScene().name!="Title" && GameObject.Find("BlackOut")==null){
+		//タイトル以外でゲームオーバーでも進化中でもないならばタイマー動かし始める
+		if(SceneManager.GetActiveScene().name!="Title" && GameObject.Find("BlackOut")==null
+		   && !GameObject.Find("GameManager").GetComponent<GameManagerScript>().evolutionEffectObject.activeSelf){
 			GameObject.Find("Timer").GetComponent<GameLimitBarScript>().startTimeCount();
 		}
 	}

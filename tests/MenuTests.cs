@@ -83,6 +83,13 @@ public class MenuTests
         game.Run("tap CharacterField/slime0(Clone)", "tap BookBtn", "tap CloseButton", "wait 6");
         Assert.True(game.Shown("SuccessDialog"));
         Assert.Matches("text \"11'[0-9]{2}\"$", game.Line("ClearTimeText"));
+        // Closing the book while the dragon evolves leaves the bar full for the next stage.
+        game = new Session(level: 0, stage: 2, clearFlag: true);
+        game.Run("tap StartButton");
+        game.Clear("wiz0");
+        game.Run("tap NextStageButton", "tap BookBtn", "tap CloseButton", "wait 7");
+        Assert.True(game.Shown("StartDialog"));
+        Assert.Equal(1, Session.BarScale);
     }
 
     [Fact]
