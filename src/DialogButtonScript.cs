@@ -67,8 +67,8 @@ public class DialogButtonScript : MonoBehaviour
 		//図鑑画面を閉じる
 		GameObject.Find("ReviewBlackOut").GetComponent<ReviewBlackOutScript>().invisibleDialog();
 		//タイトル以外でゲームオーバーでも進化中でもないならばタイマー動かし始める
-		if(SceneManager.GetActiveScene().name!="Title" && GameObject.Find("BlackOut")==null
-		   && !GameObject.Find("GameManager").GetComponent<GameManagerScript>().evolutionEffectObject.activeSelf){
+		if(SceneManager.GetActiveScene().name!="Title" && GameObject.Find("BlackOut")==null &&
+		   !GameObject.Find("GameManager").GetComponent<GameManagerScript>().evolutionEffectObject.activeSelf){
 			GameObject.Find("Timer").GetComponent<GameLimitBarScript>().startTimeCount();
 		}
 	}
