@@ -17,6 +17,7 @@ public class SuccessDialogScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+        startTime += Time.deltaTime;
     }
 
     //タイムを初期化するメソッド
