@@ -48,7 +48,7 @@ public class DictionaryDialogScript : MonoBehaviour
         "究極進化のアルティメットドラゴン。\nオーラが出過ぎて、前が見えません。"
     };
 
-    private static string[] DRAGON_PREFAB_PASS = {
+    private static string[] DRAGON_PREFAB_PATH = {
         "Game/Animation/dragon/Dragon0/Dragon0"
         ,"Game/Animation/dragon/Dragon1/Dragon1"
         ,"Game/Animation/dragon/Dragon2/Dragon2"
@@ -70,7 +70,7 @@ public class DictionaryDialogScript : MonoBehaviour
     /// With the default release value of 0, page 0 always shows the full dragon, so entry 0 here is
     /// only read if a value below 0 was stored.
     /// </summary>
-    private static string[] DRAGON_SHADOW_PREFAB_PASS = {
+    private static string[] DRAGON_SHADOW_PREFAB_PATH = {
         "dummy"
         ,"Other/Dragon/dragon1Shadow"
         ,"Other/Dragon/dragon2Shadow"
@@ -173,13 +173,13 @@ public class DictionaryDialogScript : MonoBehaviour
         {
             title.GetComponent<Text>().text = LIBRARY_TITLE[nowPage];
             commentary.GetComponent<Text>().text = LIBRARY_COMMENTARY[nowPage];
-            makePrefab( DRAGON_PREFAB_PASS[ nowPage ] );
+            makePrefab( DRAGON_PREFAB_PATH[ nowPage ] );
         }
         else
         {
             title.GetComponent<Text>().text = "???";
             commentary.GetComponent<Text>().text = "???";
-            makePrefab( DRAGON_SHADOW_PREFAB_PASS[ nowPage ] );
+            makePrefab( DRAGON_SHADOW_PREFAB_PATH[ nowPage ] );
         }
 
     }

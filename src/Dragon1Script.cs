@@ -7,7 +7,7 @@ public class Dragon1Script : DragonScript {
 
     private static int POSITION_CORRECTION_X = 90;
     private static int POSITION_CORRECTION_Y = 0;
-    private static int ATTACK_PATARN = 1;
+    private static int ATTACK_PATTERN = 1;
 
     // Use this for initialization
     void Start () {	}
@@ -30,6 +30,6 @@ public class Dragon1Script : DragonScript {
     protected override void AnimationEnd() {
         base.AnimationEnd();
         // Random.Range(1, 1) on ints always returns 1, so this always plays attack 1.
-        changeAnim(Random.Range(1, ATTACK_PATARN));
+        changeAnim(Random.Range(1, ATTACK_PATTERN));
     }
 }

@@ -9,7 +9,7 @@ public class Dragon6Script : DragonScript {
     private static int POSITION_CORRECTION1_Y = 0;
     private static int POSITION_CORRECTION2_X = 250;
     private static int POSITION_CORRECTION2_Y = 0;
-    private static int ATTACK_PATARN = 2;
+    private static int ATTACK_PATTERN = 2;
 
     // Use this for initialization
     void Start () { }
@@ -24,13 +24,13 @@ public class Dragon6Script : DragonScript {
         mMovePosX = x;
         mMovePosY = y;
         // The integer Range excludes its max, so the +1 gives a result of 1 or 2.
-        mAttackPatarn = Random.Range(1, ATTACK_PATARN + 1);
+        mAttackPattern = Random.Range(1, ATTACK_PATTERN + 1);
         int moveX = 0;
         int moveY = 0;
-        if (mAttackPatarn == 1) {
+        if (mAttackPattern == 1) {
             moveX = POSITION_CORRECTION1_X;
             moveY = POSITION_CORRECTION1_Y;
-        } else if (mAttackPatarn == 2) {
+        } else if (mAttackPattern == 2) {
             moveX = POSITION_CORRECTION2_X;
             moveY = POSITION_CORRECTION2_Y;
         }
@@ -42,6 +42,6 @@ public class Dragon6Script : DragonScript {
 
     protected override void AnimationEnd() {
         base.AnimationEnd();
-        changeAnim(mAttackPatarn);
+        changeAnim(mAttackPattern);
     }
 }

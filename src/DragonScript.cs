@@ -10,7 +10,7 @@ using CommonConstant;
 /// </summary>
 public class DragonScript : MonoBehaviour {
     private bool isEnemyReversal;
-    protected int mAttackPatarn;
+    protected int mAttackPattern;
     protected float mMovePosX;
     protected float mMovePosY;
     private float animationTime_;

@@ -416,12 +416,12 @@ public class GameManagerScript : MonoBehaviour
 	}
 
 	// ドラゴンの攻撃
-	public void dragonAttack(int damagePatarn)
+	public void dragonAttack(int damagePattern)
 	{
 		dragonObj.GetComponent<DragonScript>().changeAnim(0);
 		for(int ii=0;ii<enemyArray.Count;ii++)
 		{
-			enemyArray[ii].GetComponent<EnemyCharaScript>().changeAnim(damagePatarn);
+			enemyArray[ii].GetComponent<EnemyCharaScript>().changeAnim(damagePattern);
 		}
 	}
 
@@ -597,8 +597,8 @@ public class GameManagerScript : MonoBehaviour
 	//BGの変更
 	private void updateBackGround()
 	{
-		// STAGE_DATA element 8 picks the background; values 0 to 3 index BACKGROUOND_IMAGE_PATH.
-		Texture2D tex2 = Resources.Load(GameManagerScript.BACKGROUOND_IMAGE_PATH[GameManagerScript.STAGE_DATA[nowLevel,nowStage,GameManagerScript.STAGE_DATA_BG]]) as Texture2D;
+		// STAGE_DATA element 8 picks the background; values 0 to 3 index BACKGROUND_IMAGE_PATH.
+		Texture2D tex2 = Resources.Load(GameManagerScript.BACKGROUND_IMAGE_PATH[GameManagerScript.STAGE_DATA[nowLevel,nowStage,GameManagerScript.STAGE_DATA_BG]]) as Texture2D;
 		GameObject.Find("BackGround").GetComponent<Image>().sprite = Sprite.Create(tex2, new Rect(0, 0, tex2.width, tex2.height), Vector2.zero);
 	}
 
@@ -733,7 +733,7 @@ public class GameManagerScript : MonoBehaviour
 		}
 	};
 
-	private static string[] BACKGROUOND_IMAGE_PATH = new string[]{
+	private static string[] BACKGROUND_IMAGE_PATH = new string[]{
 		"Game/bg/bg_sougen",
 		"Game/bg/bg_ishidatami",
 		"Game/bg/bg_paless",
