@@ -296,7 +296,7 @@ public class GameManagerScript : MonoBehaviour
 		if(nowLevel>=GameManagerScript.STAGE_DATA.GetLength(0)-1){
 			GameObject.Find("StartDialog").GetComponent<GameWindowScript>().enableNGMessage();
 		}else{
-			GameObject.Find("StartDialog").GetComponent<GameWindowScript>().diableNGMessage();
+			GameObject.Find("StartDialog").GetComponent<GameWindowScript>().disableNGMessage();
 		}
 	}
 
@@ -428,7 +428,7 @@ public class GameManagerScript : MonoBehaviour
 	/// <summary>
 	///ステージを成功にして次のステージへ
 	/// </summary>
-	public void succsessStage(){
+	public void successStage(){
 		//ステージ数が越えてたらクリア画面
 		if(GameManagerScript.STAGE_DATA.GetLength(1)<=nowStage+1&&
 		   GameManagerScript.STAGE_DATA.GetLength(0)<=nowLevel+1){

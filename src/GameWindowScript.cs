@@ -41,7 +41,7 @@ public class GameWindowScript : MonoBehaviour {
 	{
 		NGMissMessage.enabled=true;
 	}
-	public void diableNGMessage()
+	public void disableNGMessage()
 	{
 		NGMissMessage.enabled=false;
 	}
