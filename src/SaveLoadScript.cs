@@ -25,28 +25,28 @@ public class SaveLoadScript {
     }
 
     //  パラメーター保存メソッド
-    public static void saveString(string strKey, string saveNum) {
-        PlayerPrefs.SetString(strKey, saveNum);
+    public static void saveString(string strKey, string saveStr) {
+        PlayerPrefs.SetString(strKey, saveStr);
     }
 
     //  パラメーター読み込みメソッド
-    public static string loadString(string strKey, string defNum) {
-        return PlayerPrefs.GetString(strKey, defNum);
+    public static string loadString(string strKey, string defStr) {
+        return PlayerPrefs.GetString(strKey, defStr);
     }
 
     //  パラメーター保存メソッド
-    public static void saveBoolean(string strKey, bool saveNum) {
+    public static void saveBoolean(string strKey, bool saveFlag) {
         // Booleans are stored as ints, 1 for true and 0 for false.
         int boolToInt = 0;
-        if (saveNum) boolToInt = 1;
+        if (saveFlag) boolToInt = 1;
         PlayerPrefs.SetInt(strKey, boolToInt);
     }
 
     //  パラメーター読み込みメソッド
-    public static bool loadBoolean(string strKey, bool defNum) {
-        // The default is turned into the same 1 or 0 encoding, so a missing key gives back defNum.
+    public static bool loadBoolean(string strKey, bool defFlag) {
+        // The default is turned into the same 1 or 0 encoding, so a missing key gives back defFlag.
         int defBoolToInt;
-        if (defNum) {
+        if (defFlag) {
             defBoolToInt = 1;
         } else {
             defBoolToInt = 0;
