@@ -26,7 +26,7 @@ public class EnemyCharaScript : EnemyParentScript {
             //ターゲットならば告知する
             if (isTarget) {
                 //敵の向きを見て、反転させるか判定する
-                bool reversalFlag = (gameObject.transform.localScale.x < 0 ? true : false);
+                bool reversalFlag = gameObject.transform.localScale.x < 0;
                 //GameManagerのselectCharaメソッドを呼び出し、敵の座標とドラゴンを
                 //反転させるかどうかを判定するためのフラグを渡す
                 GameObject.Find("GameManager").GetComponent<GameManagerScript>().selectChara(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, reversalFlag);

@@ -387,11 +387,11 @@ public class GameManagerScript : MonoBehaviour
 		// Characters on the left half are mirrored with a negative x scale so they face right.
 		if(chara.transform.localPosition.x<0){
 			//符号を変えて右側向き
-			chara.transform.localScale = new Vector3(-CommonConstant.CommonConstant.SCALE_X,CommonConstant.CommonConstant.SCALE_Y,1);;
+			chara.transform.localScale = new Vector3(-CommonConstant.CommonConstant.SCALE_X,CommonConstant.CommonConstant.SCALE_Y,1);
 			Debug.Log("positionX="+chara.transform.localPosition.x);
 		}else{
 			//左前向き
-			chara.transform.localScale = new Vector3(CommonConstant.CommonConstant.SCALE_X,CommonConstant.CommonConstant.SCALE_Y,1);;
+			chara.transform.localScale = new Vector3(CommonConstant.CommonConstant.SCALE_X,CommonConstant.CommonConstant.SCALE_Y,1);
 			Debug.Log("positionX="+chara.transform.localPosition.x);
 		}
 	}
@@ -588,7 +588,7 @@ public class GameManagerScript : MonoBehaviour
 		dragonObj=(GameObject)Resources.Load(dragonPrefabPath[level]);
 		dragonObj=Instantiate(dragonObj,new Vector3(0,0,0),Quaternion.identity);
 		dragonObj.transform.SetParent(this.characterField.transform);
-		dragonObj.transform.localScale = new Vector3(CommonConstant.CommonConstant.SCALE_X,CommonConstant.CommonConstant.SCALE_Y,1);;
+		dragonObj.transform.localScale = new Vector3(CommonConstant.CommonConstant.SCALE_X,CommonConstant.CommonConstant.SCALE_Y,1);
 		dragonObj.transform.localPosition = new Vector3(0,0,-1);
 		//ドラゴン画像を最背面へ
 		dragonObj.transform.SetAsFirstSibling();
