@@ -18,7 +18,7 @@ public class TestScript : MonoBehaviour {
             objArray[i].transform.parent = obj.transform;
             // Fighters left of x 335 get a negative X scale, so they are drawn mirrored.
             if (objArray[i].transform.position.x < 335f) {
-                objArray[i].transform.localScale = new Vector3(-3f, 3f, 1f);
+                objArray[i].transform.localScale = new Vector3(-CommonConstant.CommonConstant.SCALE_X, CommonConstant.CommonConstant.SCALE_Y, 1f);
             }
         }
 	}
